@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-static class Build
+public static class Build
 {
 	public static readonly string[] Kinds = { "Blue", "Red", "Green", "Yellow", "Violet" };
 	public static readonly Color[] Colors = {
@@ -76,7 +76,7 @@ static class Build
 	/// <summary>The core a destroyed ball leaves: kind i gives powerup i.</summary>
 	public static Core_Behavior Core (int kind)
 	{
-		var core = Add<Core_Behavior> (Kinds[kind] + " Core", null, "Core");
+		var core = Add<Core_Behavior> (Kinds[kind] + "Core", null, "Core");
 		core.CoreType = kind;
 		core.CoreValue = kind + 1;
 		core.Durability = 2;

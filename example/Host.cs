@@ -44,7 +44,10 @@ public static class Host
 				break;
 			case "key": Input.keys.Add (Enum.Parse<KeyCode> (w[1])); break;
 			case "release": (Input.touch, Input.acceleration) = (null, Vector3.zero); Input.keys.Clear (); break;
-			case "hit": Engine.Collide (Find (w[1]), Find (w[2])); break;
+			case "hit":
+				var a = Find (w[1]);
+				Engine.Collide (a, Engine.Active ().FirstOrDefault (g => g.name == w[2] && g != a) ?? Find (w[2]));
+				break;
 			case "screen": (Screen.width, Screen.height) = (int.Parse (w[1]), int.Parse (w[2])); break;
 			case "show": Show (); break;
 			case "where":

@@ -88,7 +88,8 @@ namespace UnityEngine.UI
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public float fillAmount = 1;
+		float fill = 1;
+		public float fillAmount { get => fill; set => fill = Mathf.Clamp01 (value); }
 	}
 
 	public class Button : Behaviour

@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayModeTests : HostTest
+{
+	static Game_UI UI => Get<Game_UI> ("Canvas - Game");
+	static Vector3 At (string name) => Obj (name).transform.position;
+
+	[Fact]
+	public void TheFirstRoundOpensPausedOnTheControlSelection ()
+	{
+		Restart (m => (m.OverallHighScore, m.CurrentCoins) = (9, 40));
+		Play ();
+		Assert.True (UI.PauseGame && UI.Blur.enabled);
+		Assert.Equal (("0", "9", "40"), (Text ("HudScore"), Text ("HudHighScore"), Text ("HudCoins")));
+		Assert.NotNull (Obj ("Control Selection"));
+		Assert.Null (Obj ("Touch To Start"));
+		Do ("click Analog", "frames 2");
+		Assert.False (UI.PauseGame || UI.Blur.enabled);
+		Host.Start ();
+		Assert.Equal ((false, false), (Manager.TiltControls, Manager.DisplayControlSelection));
+	}
+
+	[Theory]
+	[InlineData ("touch")]
+	[InlineData ("key A")]
+	public void LaterRoundsStartOnAHeldTouchOrKeyA (string hold)
+	{
+		Restart (m => m.DisplayControlSelection = false);
+		Play ("frames 30");
+		Assert.True (UI.PauseGame);
+		Assert.NotNull (Obj ("Tilt Instructions"));
+		Do (hold, "frames 1");
+		Assert.False (UI.PauseGame);
+	}
+
+	[Fact]
+	public void TheScoreCountsSecondsAndEachTrackPlaysAloneAtTheTimeScale ()
+	{
+		Play ("click Tilt", "frames 150");
+		Assert.Equal ("2", Text ("HudScore"));
+		Assert.False (UI.BGM[0].isPlaying);
+		Do ("frames 33");
+		Assert.Equal ("3", Text ("HudScore"));
+		Assert.Equal (new[] { true, false, false }, UI.BGM.Select (b => b.isPlaying));
+		UI.CurrentTime = 30;
+		Do ("frames 1");
+		Assert.Equal (new[] { false, true, false }, UI.BGM.Select (b => b.isPlaying));
+		UI.CurrentTime = 60;
+		Time.timeScale = 0.5f;
+		Do ("frames 1");
+		Assert.Equal (new[] { false, false, true }, UI.BGM.Select (b => b.isPlaying));
+		Assert.Equal (0.5f, UI.BGM[2].pitch);
+	}
+
+	[Fact]
+	public void TiltMovesThePlayerWithinItsBounds ()
+	{
+		Play ("click Tilt", "tilt 0.5 0.25", "frames 30");
+		Assert.Equal ((2.5, 1.25), (Math.Round (At ("Player").x, 2), Math.Round (At ("Player").y, 2)));
+		Do ("tilt 0.5 2", "frames 60");
+		Assert.Equal ((2.55f, 4.1f), (At ("Player").x, At ("Player").y));
+		Do ("tilt -2 -2", "frames 60");
+		Assert.Equal ((-2.55f, -3.75f), (At ("Player").x, At ("Player").y));
+	}
+
+	[Fact]
+	public void WithAnalogControlsAMovingTouchMovesThePlayerByItsDelta ()
+	{
+		Restart (m => (m.TiltControls, m.DisplayControlSelection) = (false, false));
+		Play ("touch 64 -40", "frames 4");
+		Assert.Equal ((1.0, -1.0), (Math.Round (At ("Player").x, 2), Math.Round (At ("Player").y, 2)));
+	}
+
+	[Fact]
+	public void PlayerControlKeepsItsObjectWithinItsBounds ()
+	{
+		Play ();
+		Obj ("Player").transform.position = new Vector3 (3.1f, -5);
+		Do ("frames 1");
+		Assert.Equal ((2.59f, -4.18f), (At ("Player").x, At ("Player").y));
+	}
+
+	[Fact]
+	public void SpawnersAimBlinkAndSpawnBlueBeforeTheBuildup ()
+	{
+		Play ("click Tilt", "frames 150");
+		var spawner = Obj ("Spawner 0").transform;
+		Assert.Equal (Math.Atan2 (-4, 2.5) * 180 / Math.PI + 360, spawner.rotation.angle, 2);
+		var core = spawner.FindChild ("Core").GetComponent<SpriteRenderer> ();
+		var seen = Enumerable.Range (0, 20).Select (_ => { Do ("frames 1"); return core.color; }).Distinct ().ToList ();
+		Assert.Contains (Color.white, seen);
+		Assert.Contains (Build.Colors[0], seen);
+		Do ("frames 20");
+		var enemies = Obj ("Enemies").transform.Cast<Transform> ().ToList ();
+		Assert.Equal (2, enemies.Count);
+		Assert.All (enemies, e => Assert.Equal ((0, "Enemy"), (e.GetComponent<Ball_Behavior> ().EnemyType, e.name)));
+	}
+
+	[Fact]
+	public void AfterTheBuildupRedAndGreenComeThenAllFiveKinds ()
+	{
+		UnityEngine.Random.InitState (7);
+		Play ("click Tilt", "frames 1");
+		UI.CurrentTime = 30;
+		Do ("frames 900");
+		var kinds = Obj ("Enemies").transform.Cast<Transform> ().Select (e => e.GetComponent<Ball_Behavior> ().EnemyType).ToHashSet ();
+		Assert.Equal (new[] { 0, 1, 2 }, kinds.Order ());
+		foreach (Transform e in Obj ("Enemies").transform) UnityEngine.Object.Destroy (e.gameObject);
+		UI.CurrentTime = 60;
+		Do ("frames 1800");
+		kinds = Obj ("Enemies").transform.Cast<Transform> ().Select (e => e.GetComponent<Ball_Behavior> ().EnemyType).ToHashSet ();
+		Assert.Equal (new[] { 0, 1, 2, 3, 4 }, kinds.Order ());
+	}
+}
