@@ -50,3 +50,13 @@ public abstract class HostTest : IDisposable
 		Directory.Delete (Data, true);
 	}
 }
+
+/// <summary>Tuples of floats equal within a tolerance.</summary>
+public class Near : System.Collections.Generic.IEqualityComparer<System.Runtime.CompilerServices.ITuple>
+{
+	readonly float tolerance;
+	public Near (float tolerance = 0.001f) { this.tolerance = tolerance; }
+	public bool Equals (System.Runtime.CompilerServices.ITuple a, System.Runtime.CompilerServices.ITuple b) =>
+		Enumerable.Range (0, a.Length).All (i => Math.Abs (Convert.ToSingle (a[i]) - Convert.ToSingle (b[i])) <= tolerance);
+	public int GetHashCode (System.Runtime.CompilerServices.ITuple t) => 0;
+}

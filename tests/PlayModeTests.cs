@@ -114,4 +114,94 @@ public class PlayModeTests : HostTest
 		kinds = Obj ("Enemies").transform.Cast<Transform> ().Select (e => e.GetComponent<Ball_Behavior> ().EnemyType).ToHashSet ();
 		Assert.Equal (new[] { 0, 1, 2, 3, 4 }, kinds.Order ());
 	}
+
+	static Ball_Behavior Ball (string name = "Enemy") => Get<Ball_Behavior> (name);
+	static Vector2 Velocity (Component c) => c.GetComponent<Rigidbody2D> ().velocity;
+
+	[Fact]
+	public void ABallBouncesOffWallsAtItsSpeedAndBreaksIntoItsCoreOnTheHitAfterItsHealth ()
+	{
+		Play ("click Tilt", "frames 185");
+		var ball = Ball ();
+		var along = ball.transform.right * 2;
+		Assert.Equal ((along.x, along.y), (Velocity (ball).x, Velocity (ball).y), new Near ());
+		var wall = Obj ("Wall").transform;
+		wall.position = ball.transform.position + ball.transform.right * 0.2f;
+		Do ("hit Enemy Wall");
+		Assert.Equal (2, Velocity (ball).magnitude, 3);
+		Assert.True (Vector3.Distance (Velocity (ball).normalized, along.normalized * -1) < 0.01f);
+		Assert.Equal ((1, 1.75f), (ball.CurrentHealth, ball.transform.FindChild ("Core").localScale.x));
+		Assert.NotNull (Obj ("Blue Spark"));
+		Do ("hit Enemy Wall", "hit Enemy Wall");
+		Assert.False (ball);
+		Assert.Equal (0, Get<Core_Behavior> ("BlueCore").CoreType);
+	}
+
+	[Fact]
+	public void BallsBounceOffEachOtherAndAYellowOneSendsTheOtherAtThePlayer ()
+	{
+		Play ("click Tilt", "frames 185");
+		var (yellow, other) = (Ball (), Obj ("Enemies").transform.GetChild (1).GetComponent<Ball_Behavior> ());
+		yellow.EnemyType = 3;
+		Engine.Collide (yellow.gameObject, other.gameObject);
+		var toPlayer = (At ("Player") - other.transform.position).normalized * other.Speed;
+		Assert.True (Vector3.Distance (Velocity (other), toPlayer) < 0.01f);
+		Assert.True (yellow.GetComponent<AudioSource> ().isPlaying && other.GetComponent<AudioSource> ().isPlaying);
+		Assert.Equal ((1, 1), (yellow.CurrentHealth, other.CurrentHealth));
+	}
+
+	[Fact]
+	public void AVioletBallGrowsSlowsAndGetsHeavierNearThePlayer ()
+	{
+		Play ("click Tilt", "frames 1");
+		var prefab = Get<Spawner_Behavior> ("Spawner 0").Enemy[4];
+		var violet = UnityEngine.Object.Instantiate (prefab, new Vector3 (3, 0), Quaternion.identity).GetComponent<Ball_Behavior> ();
+		Do ("frames 1");
+		Assert.Equal ((2.5f, 0.206f, 17.6f), (violet.Speed, violet.transform.localScale.x, violet.GetComponent<Rigidbody2D> ().mass), new Near (0.05f));
+		violet.transform.position = new Vector3 (0.5f, 0);
+		Do ("frames 1");
+		Assert.Equal ((1f, 0.35f, 30f), (violet.Speed, violet.transform.localScale.x, violet.GetComponent<Rigidbody2D> ().mass), new Near (0.05f));
+	}
+
+	[Fact]
+	public void TouchingAnEnemyEndsTheRoundWithANewHighScoreSaved ()
+	{
+		Restart (m => (m.OverallHighScore, m.DisplayControlSelection) = (1, false));
+		Play ("key A", "frames 185", "hit Player Enemy");
+		Assert.Equal ((Game_UI.GameState.GameOver, 0f, 3f), (UI.gameState, Time.timeScale, Manager.OverallHighScore));
+		Assert.Equal (("LIGHT BEATS\nGAME OVER\nNEW HIGH SCORE", "3"), (Text ("Game Over"), Text ("GameOverScore")));
+		Assert.Null (Obj ("HudScore"));
+		Do ("frames 30");
+		Assert.Equal ("3", Text ("GameOverScore"));
+		Host.Start ();
+		Assert.Equal ((3f, 2), (Manager.OverallHighScore, Manager.GameOverInt));
+	}
+
+	[Fact]
+	public void AfterMoreThanFiveGameOversAnInterstitialShowsAndTheCountStartsAgain ()
+	{
+		Restart (m => (m.OverallHighScore, m.GameOverInt) = (50, 6));
+		Play ("click Tilt", "frames 185", "hit Player Enemy");
+		Assert.Equal ("LIGHT BEATS\nGAME OVER\nSCORE", Text ("Game Over"));
+		Assert.True (Printed ("admob: interstitial shown"));
+		Assert.Equal (2, Manager.GameOverInt);
+	}
+
+	[Fact]
+	public void RetryCountsTheGameOverAndPlaysAgainAndHomeGoesToTheMenu ()
+	{
+		Restart (m => m.OverallHighScore = 8);
+		PlayerPrefs.SetInt ("GameOverInt", 4);
+		Play ("click Tilt", "frames 10", "hit Player Wall", "click Banner");
+		Assert.Equal (3, Engine.Output.Count (o => o == "admob: banner defaultBanner") - 2);
+		var round = UI;
+		Do ("click Retry");
+		Assert.Equal ((1, 1f), (PlayerPrefs.GetInt ("GameOverInt"), Time.timeScale));
+		Assert.True (Printed ("admob: interstitial shown") && Printed ("score 8 submitted"));
+		Do ("frames 1");
+		Assert.NotSame (round, UI);
+		Assert.Equal ("Play Mode", Engine.Scene);
+		Do ("hit Player Wall", "click Home", "frames 1");
+		Assert.Equal (("Main Menu", 1f), (Engine.Scene, Time.timeScale));
+	}
 }
