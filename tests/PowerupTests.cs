@@ -134,13 +134,16 @@ public class PowerupTests : HostTest
 		var bullet = Get<Rigidbody2D> ("Bullet");
 		Assert.Equal (6, bullet.velocity.magnitude, 3);
 		Assert.True (Vector3.Distance (bullet.velocity.normalized, bullet.transform.right) < 0.01f);
-		Do ("frames 150", "hit Bullet Enemy");
-		Assert.Equal (1, Get<Ball_Behavior> ("Enemy").CurrentHealth);
+		Do ("frames 150");
+		var enemy = Get<Ball_Behavior> ("Enemy");
+		Do ("hit Bullet Enemy");
+		// The bullet takes one, and the ball's (or core's) own collision with it another.
+		Assert.Equal (0, enemy.CurrentHealth);
 		Assert.NotNull (Obj ("Bullet Pop"));
 		Assert.False (bullet);
 		var core = NewCore (4);
 		Do ("hit Bullet VioletCore");
-		Assert.Equal (1, core.GetComponent<Core_Behavior> ().Durability);
+		Assert.Equal (0, core.GetComponent<Core_Behavior> ().Durability);
 	}
 
 	[Theory]
