@@ -192,8 +192,11 @@ public class PlayModeTests : HostTest
 	{
 		Restart (m => m.OverallHighScore = 8);
 		PlayerPrefs.SetInt ("GameOverInt", 4);
-		Play ("click Tilt", "frames 10", "hit Player Wall", "click Banner");
-		Assert.Equal (3, Engine.Output.Count (o => o == "admob: banner defaultBanner") - 2);
+		Play ("click Tilt", "frames 10", "hit Player Wall");
+		// Two from the menu's AdsManager and admodAdds, then Game_UI's and RetryManager's at start.
+		Assert.Equal (4, Engine.Output.Count (o => o == "admob: banner defaultBanner"));
+		Do ("click Banner");
+		Assert.Equal (5, Engine.Output.Count (o => o == "admob: banner defaultBanner"));
 		var round = UI;
 		Do ("click Retry");
 		Assert.Equal ((1, 1f), (PlayerPrefs.GetInt ("GameOverInt"), Time.timeScale));
