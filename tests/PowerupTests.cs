@@ -111,7 +111,11 @@ public class PowerupTests : HostTest
 		for (int i = 1; i < limit; i++) Do ("hit Shield Wall");
 		Assert.Equal ((false, starting), (Player.PowerupActivated, Powerup (0).CurrentDurability));
 		Do ("frames 1");
+		Assert.Equal (0f, Fill);
 		Assert.Null (Obj ("Shield"));
+		Collect (1);
+		Do ("frames 31");
+		Assert.NotNull (Obj ("Spike"));
 	}
 
 	[Fact]
