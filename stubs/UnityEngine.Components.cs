@@ -23,7 +23,6 @@ namespace UnityEngine
 	{
 		public Collider2D collider;
 		public ContactPoint2D[] contacts;
-		public GameObject gameObject => collider.gameObject;
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
