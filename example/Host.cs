@@ -1,6 +1,7 @@
 // The host: does the engine's part for the scripts. It registers the two scenes, loads scene 0 and
 // runs the commands read from standard input, one a line (the README lists them).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -69,10 +70,13 @@ public static class Host
 	static GameObject Find (string name) =>
 		GameObject.Find (name) ?? throw new ArgumentException ("no live object named " + name);
 
+	static IEnumerable<T> Components<T> () where T : Component =>
+		Engine.Active ().Select (g => g.GetComponent<T> ()).Where (c => c != null);
+
 	/// <summary>Presses the active button of that name: it becomes the selected object, then its calls run.</summary>
 	static void Click (string name)
 	{
-		var button = Engine.Active ().Select (g => g.GetComponent<Button> ()).FirstOrDefault (b => b != null && b.enabled && b.name == name);
+		var button = Components<Button> ().FirstOrDefault (b => b.enabled && b.name == name);
 		if (button == null)
 		{
 			Engine.Print ("no active button named " + name);
@@ -84,11 +88,11 @@ public static class Host
 
 	static void Show ()
 	{
-		foreach (var text in Engine.Active ().Select (g => g.GetComponent<Text> ()).Where (t => t != null && t.enabled))
+		foreach (var text in Components<Text> ().Where (t => t.enabled))
 			Engine.Print ($"{text.name}: {text.text.Replace ("\n", " / ")}");
-		var player = Engine.Active ().Select (g => g.GetComponent<Player_Behavior> ()).FirstOrDefault (p => p != null);
+		var player = Components<Player_Behavior> ().FirstOrDefault ();
 		if (player != null) Engine.Print ($"meter: {player.PowerupMeterImage.fillAmount:0.000}");
-		var camera = Engine.Active ().Select (g => g.GetComponent<Camera> ()).FirstOrDefault (c => c != null);
+		var camera = Components<Camera> ().FirstOrDefault ();
 		if (camera != null) Engine.Print ($"camera: {camera.rect}");
 	}
 }

@@ -27,6 +27,7 @@ public abstract class HostTest : IDisposable
 	protected static T Get<T> (string name) => Obj (name).GetComponent<T> ();
 	protected static string Text (string name) => Get<Text> (name).text;
 	protected static Game_Manager Manager => GameObject.FindWithTag ("Game Manager").GetComponent<Game_Manager> ();
+	protected static GameObject EnemyPrefab (int kind) => Get<Spawner_Behavior> ("Spawner 0").Enemy[kind];
 	protected static bool Printed (string line) => Engine.Output.Any (o => o.Contains (line));
 
 	/// <summary>Saves the manager as changed, then starts the host again on that save.</summary>

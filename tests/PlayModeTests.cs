@@ -106,13 +106,12 @@ public class PlayModeTests : HostTest
 		Play ("click Tilt", "frames 1");
 		UI.CurrentTime = 30;
 		Do ("frames 900");
-		var kinds = Obj ("Enemies").transform.Cast<Transform> ().Select (e => e.GetComponent<Ball_Behavior> ().EnemyType).ToHashSet ();
-		Assert.Equal (new[] { 0, 1, 2 }, kinds.Order ());
+		int[] Kinds () => Obj ("Enemies").transform.Cast<Transform> ().Select (e => e.GetComponent<Ball_Behavior> ().EnemyType).Distinct ().Order ().ToArray ();
+		Assert.Equal (new[] { 0, 1, 2 }, Kinds ());
 		foreach (Transform e in Obj ("Enemies").transform) UnityEngine.Object.Destroy (e.gameObject);
 		UI.CurrentTime = 60;
 		Do ("frames 1800");
-		kinds = Obj ("Enemies").transform.Cast<Transform> ().Select (e => e.GetComponent<Ball_Behavior> ().EnemyType).ToHashSet ();
-		Assert.Equal (new[] { 0, 1, 2, 3, 4 }, kinds.Order ());
+		Assert.Equal (new[] { 0, 1, 2, 3, 4 }, Kinds ());
 	}
 
 	static Ball_Behavior Ball (string name = "Enemy") => Get<Ball_Behavior> (name);
@@ -154,8 +153,7 @@ public class PlayModeTests : HostTest
 	public void AVioletBallGrowsSlowsAndGetsHeavierNearThePlayer ()
 	{
 		Play ("click Tilt", "frames 1");
-		var prefab = Get<Spawner_Behavior> ("Spawner 0").Enemy[4];
-		var violet = UnityEngine.Object.Instantiate (prefab, new Vector3 (3, 0), Quaternion.identity).GetComponent<Ball_Behavior> ();
+		var violet = UnityEngine.Object.Instantiate (EnemyPrefab (4), new Vector3 (3, 0), Quaternion.identity).GetComponent<Ball_Behavior> ();
 		Do ("frames 1");
 		Assert.Equal ((2.5f, 0.206f, 17.6f), (violet.Speed, violet.transform.localScale.x, violet.GetComponent<Rigidbody2D> ().mass), new Near (0.05f));
 		violet.transform.position = new Vector3 (0.5f, 0);

@@ -18,7 +18,7 @@ public class PowerupTests : HostTest
 	}
 
 	static GameObject NewCore (int kind) => UnityEngine.Object.Instantiate (
-		Get<Spawner_Behavior> ("Spawner 0").Enemy[kind].GetComponent<Ball_Behavior> ().Core, new Vector3 (0, -2), Quaternion.identity);
+		EnemyPrefab (kind).GetComponent<Ball_Behavior> ().Core, new Vector3 (0, -2), Quaternion.identity);
 
 	/// <summary>A round under way at these powerup levels, the powerup of that kind full.</summary>
 	static void Powered (int kind, int level = 1)
@@ -158,8 +158,7 @@ public class PowerupTests : HostTest
 	{
 		Restart (m => (m.PowerupLevel[3], m.DisplayControlSelection) = (level, false));
 		Play ("key A", "frames 1");
-		var prefab = Get<Spawner_Behavior> ("Spawner 0").Enemy[1];
-		var red = UnityEngine.Object.Instantiate (prefab, new Vector3 (1, 1), Quaternion.identity, Obj ("Enemies").transform).GetComponent<Ball_Behavior> ();
+		var red = UnityEngine.Object.Instantiate (EnemyPrefab (1), new Vector3 (1, 1), Quaternion.identity, Obj ("Enemies").transform).GetComponent<Ball_Behavior> ();
 		Collect (3);
 		Do ("frames 32");
 		Assert.All (Obj ("Enemies").transform.Cast<Transform> (), e => Assert.Equal (0, e.GetComponent<Rigidbody2D> ().velocity.magnitude));
