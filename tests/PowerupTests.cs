@@ -110,12 +110,29 @@ public class PowerupTests : HostTest
 		Assert.Equal (limit - 1, Powerup (0).CurrentDurability);
 		for (int i = 1; i < limit; i++) Do ("hit Shield Wall");
 		Assert.Equal ((false, starting), (Player.PowerupActivated, Powerup (0).CurrentDurability));
+		var full = Fill;
 		Do ("frames 1");
-		Assert.Equal (0f, Fill);
+		Assert.Equal (full - 30 / 60f * Player.PowerupDuration, Fill, 4);
 		Assert.Null (Obj ("Shield"));
+		Do ("frames 13");
+		Assert.Equal ((0f, -1), (Fill, Player.PowerupType));
 		Collect (1);
 		Do ("frames 31");
 		Assert.NotNull (Obj ("Spike"));
+	}
+
+	[Fact]
+	public void ACoreTakenAsTheLastStackBreaksWaitsForTheDrainThenFillsInItsKind ()
+	{
+		Powered (0);
+		Do ("hit Shield Wall");
+		Collect (1);
+		Do ("frames 1");
+		Assert.Null (Obj ("Shield"));
+		Assert.True (Fill > 0.9f);
+		Do ("frames 45");
+		Assert.NotNull (Obj ("Spike"));
+		Assert.Equal ((1, Build.Colors[1], true), (Player.PowerupType, Player.PowerupMeterImage.color, Player.PowerupActivated));
 	}
 
 	[Fact]

@@ -280,9 +280,9 @@ public class Player_Behavior : MonoBehaviour
             // Reset powerupMeter to 0
             else
             {
-                // A partial fill left after filling has stopped is discarded. Only a fill that
-                // reaches 1 activates a powerup.
-                if (PowerupMeterImage.fillAmount < 1 && PowerupMeterImage.fillAmount > 0)
+                // A partial fill left after filling has stopped is discarded, unless a deactivated
+                // powerup drains it in PowerupActivation. Only a fill that reaches 1 activates one.
+                if (PowerupMeterImage.fillAmount < 1 && PowerupMeterImage.fillAmount > 0 && !PowerupDeactivated)
                 {
                     PowerupMeterImage.fillAmount = 0;
                     PowerupActivated = false;
@@ -408,7 +408,11 @@ public class Player_Behavior : MonoBehaviour
         // Store different powerup as a different powerup type if the powerup is not depleting and another powerup is not filling
         else if(PowerupDeactivated)
         {
+            Powerup[PowerupType].gameObject.SetActive(false);
             PowerupType = CoreType;
+            this.PowerupDuration = 1 / PowerupDuration;
+            this.PowerupGlowSize = PowerupGlowSize;
+            CurrentColor = CoreColor;
             // The new type waits until the fast drain finishes and is filled in PowerupActivation.
             fillTargetAmountAfterDeactivation = true;
         }
@@ -455,14 +459,17 @@ public class Player_Behavior : MonoBehaviour
                 else
                 {
                     PowerupMeterImage.fillAmount = 0;
-                    // Once drained, the powerup is cleared to the none state (-1) before any
-                    // queued fill starts.
-                    PowerupType = -1;
+                    // Once drained, a queued fill starts; with none queued, the powerup is cleared
+                    // to the none state (-1).
                     PowerupDeactivated = false;
                     if(fillTargetAmountAfterDeactivation)
                     {
                         fillTargetAmountAfterDeactivation = false;
                         fillingTargetAmount = true;
+                    }
+                    else
+                    {
+                        PowerupType = -1;
                     }
                 }
             }
