@@ -42,10 +42,11 @@ static class PlayModeScene
 		ui.GameOverScreen = Obj ("Game Over Screen", canvas, active: false);
 		Text ("Game Over", ui.GameOverScreen.transform);
 		ui.GameOverScore = Text ("GameOverScore", ui.GameOverScreen.transform);
+		ui.GameOverScore.text = "0";
 		ui.BGM = Enumerable.Range (0, 3).Select (i => Add<AudioSource> ("BGM " + i, canvas)).ToArray ();
 
 		var retry = Add<RetryManager> ("Retry Manager");
-		retry.HighScoreTxt = ui.HudHighScore;
+		retry.HighScoreTxt = ui.GameOverScore;
 		Button ("Retry", ui.GameOverScreen.transform, Call (retry, "ShowAdmobIntersitial"), Call (buttonManager, "Retry"), Call (ui, "RetryButtonPressed"));
 		Button ("Home", ui.GameOverScreen.transform, Call (ui, "HomeButtonPressed"));
 		Button ("Banner", ui.GameOverScreen.transform, Call (retry, "ShowAdmob"));

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -31,12 +30,17 @@ public class GameManagerTests : HostTest
 	public class NotPlayerData { public int CurrentCoins = 1000000; }
 
 	[Fact]
-	public void ASaveFileNamingAnotherTypeIsRefused ()
+	public void ASaveFileNamingAnotherTypeIsRefusedAndTheNextSaveReplacesIt ()
 	{
 		using (var file = File.Create (Path.Combine (Data, "playerInfo.dat")))
 			new BinaryFormatter ().Serialize (file, new NotPlayerData ());
-		Assert.Throws<SerializationException> (() => Manager.LoadGame ());
+		Host.Start ();
+		Assert.Contains (Engine.Errors, e => e.Contains ("SerializationException"));
 		Assert.Equal (0, Manager.CurrentCoins);
+		Engine.Errors.Clear ();
+		Do ("click Ads");
+		Host.Start ();
+		Assert.Equal ("25", Text ("Coins"));
 	}
 
 	[Fact]

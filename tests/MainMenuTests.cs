@@ -23,7 +23,7 @@ public class MainMenuTests : HostTest
 		Assert.Equal ((Menu.MusicImage[0], Menu.ControlsImage[0]), (Menu.MusicToggle.sprite, Menu.ControlsToggle.sprite));
 		Assert.Equal (new[] { true, true, true, false, false }, Menu.PowerUpgrade[0].Cast<Transform> ().Select (p => p.gameObject.activeSelf));
 		Assert.Equal (2, Menu.DurationUpgrade[1].Cast<Transform> ().Count (p => p.gameObject.activeSelf));
-		Assert.Equal (("NEGATE DAMAGE\n5X STACK LIMIT", "5 SEC DURATION"), (Menu.PowerupDescription.text, Menu.PowerupDuration.text));
+		Assert.Equal (("NEGATE DAMAGE\n5X STACK LIMIT", "6 SEC DURATION"), (Menu.PowerupDescription.text, Menu.PowerupDuration.text));
 		Assert.Equal (Menu.ShieldImage[2], Menu.Powerup[0].sprite);
 	}
 
@@ -46,7 +46,7 @@ public class MainMenuTests : HostTest
 		Do ("click Upgrades", "click 4");
 		Assert.False (Menu.MainMenu.activeSelf);
 		Assert.Equal (new[] { false, false, false, false, true }, Menu.UpgradesTab.Select (t => t.activeSelf));
-		Assert.Equal (("SLOW TIME", "5 SEC DURATION"), (Menu.PowerupDescription.text, Menu.PowerupDuration.text));
+		Assert.Equal (("SLOW TIME", "6 SEC DURATION"), (Menu.PowerupDescription.text, Menu.PowerupDuration.text));
 		Do ("click OK");
 		Assert.True (Menu.MainMenu.activeSelf);
 		Assert.False (Menu.UpgradesMenu.activeSelf);

@@ -169,8 +169,8 @@ public class PlayModeTests : HostTest
 		Assert.Equal ((Game_UI.GameState.GameOver, 0f, 3f), (UI.gameState, Time.timeScale, Manager.OverallHighScore));
 		Assert.Equal (("LIGHT BEATS\nGAME OVER\nNEW HIGH SCORE", "3"), (Text ("Game Over"), Text ("GameOverScore")));
 		Assert.Null (Obj ("HudScore"));
-		Do ("frames 30");
-		Assert.Equal ("3", Text ("GameOverScore"));
+		Do ("frames 30", "hit Player Enemy");
+		Assert.Equal (("LIGHT BEATS\nGAME OVER\nNEW HIGH SCORE", "3"), (Text ("Game Over"), Text ("GameOverScore")));
 		Host.Start ();
 		Assert.Equal ((3f, 2), (Manager.OverallHighScore, Manager.GameOverInt));
 	}
@@ -188,9 +188,8 @@ public class PlayModeTests : HostTest
 	[Fact]
 	public void RetryCountsTheGameOverAndPlaysAgainAndHomeGoesToTheMenu ()
 	{
-		Restart (m => m.OverallHighScore = 8);
 		PlayerPrefs.SetInt ("GameOverInt", 4);
-		Play ("click Tilt", "frames 10", "hit Player Wall");
+		Play ("click Tilt", "frames 380", "hit Player Wall");
 		// Two from the menu's AdsManager and admodAdds, then Game_UI's and RetryManager's at start.
 		Assert.Equal (4, Engine.Output.Count (o => o == "admob: banner defaultBanner"));
 		Do ("click Banner");
@@ -198,7 +197,7 @@ public class PlayModeTests : HostTest
 		var round = UI;
 		Do ("click Retry");
 		Assert.Equal ((1, 1f), (PlayerPrefs.GetInt ("GameOverInt"), Time.timeScale));
-		Assert.True (Printed ("admob: interstitial shown") && Printed ("score 8 submitted"));
+		Assert.True (Printed ("admob: interstitial shown") && Printed ("score 6 submitted"));
 		Do ("frames 1");
 		Assert.NotSame (round, UI);
 		Assert.Equal ("Play Mode", Engine.Scene);

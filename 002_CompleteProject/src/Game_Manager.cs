@@ -77,12 +77,11 @@ public class Game_Manager : MonoBehaviour
 			// throws instead of being built.
 			bf.Binder = new PlayerDataBinder ();										//Only the saved data type may be read.
 
-			FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
+			using FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
 																						//Reference to the open filestream.
 
 			PlayerData data = (PlayerData)bf.Deserialize(file);							//Reads the saved file using binary format.
 
-			// If Deserialize throws, this line is skipped and the stream stays open.
 			file.Close();																//Closes the filestream.
 
 

@@ -95,7 +95,7 @@ public class Menu_Navigation : MonoBehaviour
         for(int i = 0;i < 5;i++)
         {
             // These base durations are captured before any upgrade is added. Displayed duration is
-            // this value plus DurationLevel minus 1, e.g. base 5 at level 3 shows 7 SEC.
+            // this value plus DurationLevel, as a core adds it, e.g. base 5 at level 3 shows 8 SEC.
             defaultPowerupDuration[i] = CorePowerupDuration[i].PowerupDuration;
         }
         // Set shield, spike, bullets, and disable descriptions
@@ -443,10 +443,10 @@ public class Menu_Navigation : MonoBehaviour
         // Update duration
         for(int i = 0;i < 5;i++)
         {
-            // Level 1 adds nothing, and each further level adds one second.
-            addedPowerupDuration[i] = (gameManager.DurationLevel[i] - 1);
+            // Each level adds one second.
+            addedPowerupDuration[i] = gameManager.DurationLevel[i];
         }
-        // Float addition happens before string concatenation, so this shows a sum, e.g. "7 SEC
+        // Float addition happens before string concatenation, so this shows a sum, e.g. "6 SEC
         // DURATION", not the two numbers side by side.
         PowerupDuration.text = defaultPowerupDuration[powerupTab] + addedPowerupDuration[powerupTab] + " SEC DURATION";
     } // End of UpdatePowerupDescription
