@@ -35,9 +35,7 @@ public class GameManagerTests : HostTest
 		using (var file = File.Create (Path.Combine (Data, "playerInfo.dat")))
 			new BinaryFormatter ().Serialize (file, new NotPlayerData ());
 		Host.Start ();
-		Assert.Contains (Engine.Errors, e => e.Contains ("SerializationException"));
 		Assert.Equal (0, Manager.CurrentCoins);
-		Engine.Errors.Clear ();
 		Do ("click Ads");
 		Host.Start ();
 		Assert.Equal ("25", Text ("Coins"));

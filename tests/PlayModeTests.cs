@@ -17,7 +17,9 @@ public class PlayModeTests : HostTest
 		Assert.Equal (("0", "9", "40"), (Text ("HudScore"), Text ("HudHighScore"), Text ("HudCoins")));
 		Assert.NotNull (Obj ("Control Selection"));
 		Assert.Null (Obj ("Touch To Start"));
-		Do ("click Analog", "frames 2");
+		Do ("click Analog", "frames 1");
+		Assert.Null (Obj ("Control Selection"));
+		Do ("frames 1");
 		Assert.False (UI.PauseGame || UI.Blur.enabled);
 		Host.Start ();
 		Assert.Equal ((false, false), (Manager.TiltControls, Manager.DisplayControlSelection));

@@ -199,7 +199,7 @@ public class PowerupTests : HostTest
 
 	[Theory]
 	[InlineData (1, 0.5 * 10 / 60, 0.5f / 60)]
-	[InlineData (3, 0.015 * 10, 0.015f)]
+	[InlineData (3, 0.015 * 10, 1f / 60)]
 	public void FromLevelTwoSlowTimeLeavesThePlayerAndAtThreeTheScoreAtFullSpeed (int level, double step, float tick)
 	{
 		Powered (4, level);

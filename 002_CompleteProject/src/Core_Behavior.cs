@@ -46,12 +46,6 @@ public class Core_Behavior : MonoBehaviour
 	{
 		gameUI = GameObject.FindWithTag ("Game UI").GetComponent <Game_UI>();	//Finds the Game UI.
 
-		// While the game is paused at spawn, Start returns early and leaves every reference null,
-		// so a later collision or lifetime expiry on this object would hit a null reference.
-		if (gameUI.PauseGame == true)											//Returns if the Game UI has been 
-			return;																//paused.
-
-
 		gameManager = GameObject.FindWithTag ("Game Manager").GetComponent<Game_Manager>();
 																				//Finds the Game Manager.
 
@@ -63,6 +57,11 @@ public class Core_Behavior : MonoBehaviour
 
 		coinsAnimation [coinsAnimation.clip.name].wrapMode = WrapMode.Once;		//Set's the Hud Coins Animation to
 																				//'Play Once'
+
+		// While the game is paused at spawn, Start returns here, after the references are found,
+		// with no looping effect and no duration bonus.
+		if (gameUI.PauseGame == true)											//Returns if the Game UI has been 
+			return;																//paused.
 
 		AddLoopingExplosionEffect ();											//Adds the Explosion GameObject.
 

@@ -74,13 +74,15 @@ public class Game_Manager : MonoBehaviour
 			BinaryFormatter bf = new BinaryFormatter ();								//New binary formatter.
 
 			// The binder turns down any type other than PlayerData, so a file naming another type
-			// throws instead of being built.
+			// is refused instead of being built.
 			bf.Binder = new PlayerDataBinder ();										//Only the saved data type may be read.
 
 			using FileStream file = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
 																						//Reference to the open filestream.
 
-			PlayerData data = (PlayerData)bf.Deserialize(file);							//Reads the saved file using binary format.
+			PlayerData data;
+			try { data = (PlayerData)bf.Deserialize(file); }						//Reads the saved file using binary format.
+			catch (SerializationException) { return; }								//A cut-short or refused file keeps the defaults.
 
 			file.Close();																//Closes the filestream.
 

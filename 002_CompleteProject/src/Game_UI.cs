@@ -261,8 +261,8 @@ public class Game_UI : MonoBehaviour
 		}
 
 		#endregion
-		// The purple core at upgrade level 3 raises the score by a fixed 0.015 per frame: at 60
-		// fps that is 0.9 per second, and faster frame rates give more.
+		// The purple core at upgrade level 3 counts the score at the HUD animation's doubled speed,
+		// which makes up for the slowed time.
 		if (Player.PowerupActivated == true &&
 		    Player.PowerupType == 4)													//If the Purple Core has been 
 		{																				//collected 
@@ -272,7 +272,7 @@ public class Game_UI : MonoBehaviour
 
 				hudScoreAnimation [hudScoreAnimation.clip.name].speed = 2;				//The HUD High Score animation speed
 																						//determines the score using the
-				CurrentTime += 0.015f;													//current HUD's animation speed.
+				CurrentTime += Time.deltaTime * 2;										//current HUD's animation speed.
 
 			}
 
@@ -435,6 +435,9 @@ public class Game_UI : MonoBehaviour
 																						//selection to false'.
 																						
 
+		displayControlSelection = gameManager.DisplayControlSelection;					//This screen follows the new
+		tiltControls = gameManager.TiltControls;										//choice at once.
+
 		gameManager.SaveGame ();														//Save the game.
 
 		// This only signals the Player; PauseGame is not cleared here.
@@ -456,6 +459,9 @@ public class Game_UI : MonoBehaviour
 		gameManager.DisplayControlSelection = false;									//Set's the Game Manager's display control 
 																						//selection to false'.
 		
+		displayControlSelection = gameManager.DisplayControlSelection;					//This screen follows the new
+		tiltControls = gameManager.TiltControls;										//choice at once.
+
 		gameManager.SaveGame ();														//Save the game.
 
 		Player.StartGame = true;														//Let's the Player know when game has begun

@@ -75,8 +75,8 @@ public class Menu_Navigation : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // The event handler is attached here and again inside Login, so onGameEvent is subscribed
-        // twice and each event logs twice.
+        // The event handler is attached here and again inside Login, which first takes off the
+        // one attached here, so onGameEvent is subscribed once.
         game = GoogleGame.Instance();
         game.gameEventHandler += new GoogleGame.GameEventHandler(onGameEvent);
         gameManager = GameObject.FindWithTag("Game Manager").GetComponent<Game_Manager>();
@@ -150,6 +150,7 @@ public class Menu_Navigation : MonoBehaviour
     public void Login()
     {
         game.login(true, false);
+        GoogleGame.Instance().gameEventHandler -= new GoogleGame.GameEventHandler(onGameEvent);
         GoogleGame.Instance().gameEventHandler += new GoogleGame.GameEventHandler(onGameEvent);
     }
 

@@ -37,11 +37,13 @@ public class admodAdds : MonoBehaviour {
 	}
 	public void Login() {
 		game.login(true, false);
+		GoogleGame.Instance().gameEventHandler -= onGameEvent;
 		GoogleGame.Instance().gameEventHandler += onGameEvent;
 	}
 
 	public void ShowLeaderboard() {
 		game.login(true,false);
+		GoogleGame.Instance().gameEventHandler -= onGameEvent;
 		GoogleGame.Instance().gameEventHandler += onGameEvent;
 		game.submitLeaderboardScore("YOUR_LEADERBOARD_ID", HighScore);
 		game.showLeaderboard("YOUR_LEADERBOARD_ID");
