@@ -90,7 +90,7 @@ public class Ball_Behavior : MonoBehaviour
 				GameObject explosionHandler = new GameObject("explosionHandler");
 
 				// Instantiate each child
-				GameObject explosionObject = (GameObject) Instantiate(Explosion, transform.position, transform.rotation);
+				GameObject explosionObject = Instantiate(Explosion, transform.position, transform.rotation);
 
 				// Set properties
 				explosionHandler.transform.position = transform.position;
@@ -127,7 +127,7 @@ public class Ball_Behavior : MonoBehaviour
 				{
 					// Last moment physics
     				Vector3 normal = hit.contacts[0].normal;
-    				Vector3 d = (Vector3)velocity.normalized;
+    				Vector3 d = velocity.normalized;
     				Vector3 finald = Vector3.Reflect(d, normal).normalized;  
 
    					// Speed is reapplied after the reflection, so wall bounces never change how
@@ -163,9 +163,9 @@ public class Ball_Behavior : MonoBehaviour
 					// Instantiate particles and destroy
 					GameObject particles;
 					if (gameUI.CurrentTime<gameUI.HardLoopTime)
-						particles = (GameObject) Instantiate(CollisionExplosion, transform.position, transform.rotation);
+						particles = Instantiate(CollisionExplosion, transform.position, transform.rotation);
 					else
-						particles = (GameObject) Instantiate(Explosion, transform.position, transform.rotation);
+						particles = Instantiate(Explosion, transform.position, transform.rotation);
 					Destroy(particles, 2);
 				}
 				else
@@ -214,8 +214,8 @@ public class Ball_Behavior : MonoBehaviour
 
 		public void DestroyEnemy()
 		{
-			GameObject gob = (GameObject) Instantiate(Core, transform.position, transform.rotation);
-			GameObject explosion = (GameObject) Instantiate(Explosion, transform.position, transform.rotation);
+			GameObject gob = Instantiate(Core, transform.position, transform.rotation);
+			GameObject explosion = Instantiate(Explosion, transform.position, transform.rotation);
 			// The spawned core takes this enemy's type.
 			gob.GetComponent<Core_Behavior>().CoreType = EnemyType;
 			Destroy(explosion,2);

@@ -29,7 +29,7 @@ public class Bullet_Behavior : MonoBehaviour
 		}
 
 		// No matter what, instantiate bullet popping effect and disappear
-		GameObject popEffect = (GameObject) Instantiate(Explosion, transform.position, transform.rotation);
+		GameObject popEffect = Instantiate(Explosion, transform.position, transform.rotation);
 		Destroy(popEffect, 2);
 		// A bullet is destroyed on its first collision of any kind.
 		Destroy (gameObject);

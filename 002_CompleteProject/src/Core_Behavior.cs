@@ -109,8 +109,7 @@ public class Core_Behavior : MonoBehaviour
 	void AddLoopingExplosionEffect ()										//This method instantiates the Explosion effect, 
 	{																		//set to 'Loop'.
 		
-		loopingExplosion = Instantiate (Explosion, transform.position, transform.rotation)
-																				as GameObject;					
+		loopingExplosion = Instantiate (Explosion, transform.position, transform.rotation);
 
 		loopingExplosion.GetComponent<Animation>() [Explosion.name].wrapMode = WrapMode.Loop;
 																				//Set's the explosion effect animation to 'Loop'
@@ -198,7 +197,7 @@ public class Core_Behavior : MonoBehaviour
 	{
 
 		GameObject explosion = Instantiate (Explosion, transform.position,
-		                                            transform.rotation) as GameObject;				
+		                                            transform.rotation);				
 
 		// The one-shot explosion is removed after two seconds, whatever its clip length.
 		Destroy (explosion, 2);

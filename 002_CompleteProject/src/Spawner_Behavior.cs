@@ -74,8 +74,7 @@ public class Spawner_Behavior : MonoBehaviour {
 		}
 		// Spawn enermy based on enemy type if interval reached
 		if (currentTime >= SpawnInterval) {
-			GameObject newEnemy = null;
-			newEnemy = Instantiate (Enemy [enemyType], transform.position + transform.right * 0.7f, transform.rotation,Enemies);
+			GameObject newEnemy = Instantiate (Enemy [enemyType], transform.position + transform.right * 0.7f, transform.rotation,Enemies);
 			newEnemy.name = "Enemy";
 			newEnemy.GetComponent<Ball_Behavior> ().EnemyType = enemyType;
 			currentTime = 0;
