@@ -192,8 +192,8 @@ public class Powerup_Behavior : MonoBehaviour {
 						Ball.Speed = 2;
 						rb2d.mass = 5;
 						Ball.EnemyType = 0;
-						Transform emptyGameObject = Ball.transform.FindChild ("Core");
-						emptyGameObject.GetComponent<SpriteRenderer> ().color = Blue;
+						Transform ballCore = Ball.transform.FindChild ("Core");
+						ballCore.GetComponent<SpriteRenderer> ().color = Blue;
 						Ball.transform.GetChild (1).gameObject.SetActive (false);
 						Ball.transform.GetChild (2).gameObject.SetActive (true);
 					}
@@ -210,8 +210,8 @@ public class Powerup_Behavior : MonoBehaviour {
 						Ball.Speed = 1;
 						rb2d.mass = 5;
 						Ball.EnemyType = 3;
-						Transform emptyGameObject = Ball.transform.FindChild ("Core");
-						emptyGameObject.GetComponent<SpriteRenderer> ().color = Yellow;
+						Transform ballCore = Ball.transform.FindChild ("Core");
+						ballCore.GetComponent<SpriteRenderer> ().color = Yellow;
 						Ball.transform.GetChild (1).gameObject.SetActive (false);
 						Ball.transform.GetChild (Ball.transform.childCount - 1).gameObject.SetActive (true);
 					}
