@@ -548,7 +548,7 @@ public class Menu_Navigation : MonoBehaviour
             FiveLimitPowerupCost(gameManager.DurationLevel[powerupType]);
             if (gameManager.DurationLevel[powerupType].Equals(5))
             {
-                UpgradeDescription.text = "ALREADY AT MAX LEVEL";
+                UpgradeDescription.text = upgradeAlreadyMaxedOut;
             }
             else
             {
