@@ -20,7 +20,7 @@ public class Camera_AspectRatio : MonoBehaviour
 		//letterbox scale factor calculation
 		float LetterboxFactor = ActualRatio / DesiredRatio;
 
-		//reference to the cameraâ€™s component for modification...for some reason Unity already refers to this as a component...
+		//reference to the camera's component for modification...for some reason Unity already refers to this as a component...
 		Camera cam = GetComponent<Camera> ();
 
 		//actual letterbox calculations
